@@ -698,8 +698,7 @@ public class aMovement : aBreeze<aMovement>
 	protected delegate void PerformMethod();
 	protected PerformMethod performMethod;
 	/// <summary>
-	/// Null until EaseYWith is called; the per-axis paths call it, so EaseXWith alone fails while
-	/// moving.
+	/// The default ease until EaseYWith is called, so EaseXWith alone works.
 	/// </summary>
 	protected EaseFunction easeYFunction;
 
@@ -726,7 +725,7 @@ public class aMovement : aBreeze<aMovement>
 			performMethod = PerformGlobalFullEase;
 		}
 
-		easeFunction = EaseFunctions[defaultEaseFunction];
+		easeFunction = easeYFunction = EaseFunctions[defaultEaseFunction];
 	}
 
 	protected override void Begin()

@@ -14,9 +14,10 @@ public class aSpritePack : aBranch {//attached to the gameObject
 		if(painter == null) {
 			painter = gameObject.GetComponent<SpriteRenderer>();
 		}
-		// spriteIndex starts at the inspector value, so the equal-index check in SetSprite returns
-		// early and Awake never assigns that sprite.
-		SetSprite(spriteIndex);
+		// SetSprite skips an index equal to spriteIndex, so that is cleared first.
+		int index = spriteIndex;
+		spriteIndex = -1;
+		SetSprite(index);
 	}
 	//===============================================================================
 	public int RemoveSprite () {

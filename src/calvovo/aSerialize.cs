@@ -113,8 +113,8 @@ namespace calvovo {
 		}
 		//===========================
 		public static string[] GetParts (string input, char separator) {
-			// Inputs shorter than two characters, such as a single digit, give one empty part.
-			if(input == null || input.Length < 2) {
+			// Only null or empty input gives one empty part.
+			if(input == null || input.Length == 0) {
 				return new string[]{ string.Empty };
 			}
 			int offset = input[0] == '{' ? 1 : 0;
