@@ -253,6 +253,8 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 		cards.Add (new List<StoryCard> ());
 		cards [1].Add (StoryCard.empty);
 		cards [1].Add (StoryCard.first);
+		// Row 1 needs its character, as characters[i] pairs with cards[i].
+		characters.Add ("Unknown character");
 		
 		Refresh ();
 	}
