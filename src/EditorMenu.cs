@@ -41,8 +41,8 @@ public class EditorMenu : aRoot<EditorMenu>
 
     void Awake()
     {
-        // File paths are built with this separator, so macOS players need "/".
-        if (Application.platform == RuntimePlatform.OSXPlayer)
+        // File paths are built with this separator: "\" on Windows, "/" elsewhere.
+        if (Application.platform != RuntimePlatform.WindowsEditor && Application.platform != RuntimePlatform.WindowsPlayer)
             slashString = "/";
         inputPath = Directory.GetCurrentDirectory() + slashString + string.Empty;
         outputPath = string.Empty;
@@ -104,7 +104,10 @@ public class EditorMenu : aRoot<EditorMenu>
     {
         characterDropdown.ClearOptions();
         characterDropdown.AddOptions(characters);
+        // Choosing the character calls TapToSelectCharacter, which resets currentCard to 1.
+        int card = currentCard;
         characterDropdown.value = currentCharacter - 1;
+        currentCard = card;
 
         var options = new List<string>();
         for (int i = 1; i < cards[currentCharacter].Count; i++)
@@ -494,8 +497,9 @@ public class EditorMenu : aRoot<EditorMenu>
     public static void SelectCard(int cardId)
     {
         main.currentCharacter = cardId / charactersPerBlock;
-        main.currentCard = cardId % charactersPerBlock;
         main.characterDropdown.value = main.currentCharacter - 1;
+        // Set after the character: choosing it calls TapToSelectCharacter, which resets currentCard to 1.
+        main.currentCard = cardId % charactersPerBlock;
         main.cardDropdown.value = main.currentCard - 1;
         main.ReloadCard();
     }

@@ -291,7 +291,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Art is blank: a sprite is a name and a size.</summary>
+	/// <summary>Art is blank: a sprite is a name and a size (an unnamed texture's sprite is named by its size, as 40x30).</summary>
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
@@ -301,7 +301,7 @@ namespace UnityEngine
 		{
 			Sprite sprite = new Sprite();
 			sprite.texture = texture;
-			sprite.name = texture.name;
+			sprite.name = texture.name ?? texture.width + "x" + texture.height;
 			return sprite;
 		}
 	}
