@@ -349,9 +349,11 @@ public class DeckScript : aRoot<DeckScript>
         if(effectInfluence[3] < 7)
         {
             weeksRemaining -= effectInfluence[3];
+            AssistantPanel.ShowWeeksLost(effectInfluence[3]);
         } else
         {
             weeksRemaining -= effectInfluence[3] / 7;
+            AssistantPanel.ShowWeeksLost(effectInfluence[3] / 7);
         }
 
         ScoreMenu.Refresh(weeksRemaining, storyWeeks[currentStory]);

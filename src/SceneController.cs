@@ -21,6 +21,7 @@ public class SceneController : aRoot<SceneController> {
 	}
 
 	static public void ShowTip () {
+		TipMenu.Show();
 	}
 
 	static public void DidFinishTips () {

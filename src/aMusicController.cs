@@ -56,6 +56,7 @@ public class aMusicController : aRoot<aMusicController> {
 			// adjustment.
 			if(Mathf.Abs(main.trackVolumeAdjustment - trackVolumeAdjustment) > 0.001f) {
 				main.phase = Phase.AdjustVolume;
+				main.nextTrackAdjustment = trackVolumeAdjustment;
 				// The ramp in Update divides by fadeTime, not adjustmentTime, so a longer
 				// adjustmentTime overshoots rather than slowing the ramp.
 				main.time = adjustmentTime;
@@ -105,9 +106,8 @@ public class aMusicController : aRoot<aMusicController> {
 			if(time <= 0) {
 				if(phase == Phase.FadeIn) {
 					phase = Phase.None;
-					// Ends at plain volume without trackVolumeAdjustment, unlike the ramp just
-					// before it.
-					audioSource.volume = volume;
+					// Ends at the track's volume, as the ramp just before it.
+					audioSource.volume = volume * trackVolumeAdjustment;
 				}
 				else if(phase == Phase.FadeOut) {
 					phase = Phase.None;
