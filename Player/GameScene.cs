@@ -150,8 +150,8 @@ namespace Player
 		static CardScript Card( string name, Transform parent )
 		{
 			CardScript card = Add<Image>( name, parent ).gameObject.AddComponent<CardScript>();
-			card.flipCardSound = Clip( "card_flip" );
-			card.removeCardSound = Clip( "card_remove" );
+			card.flipCardSound = Clip( "card_flip", 1 );
+			card.removeCardSound = Clip( "card_remove", 1 );
 			card.cardBack = Sprite( "card_back", 700, 900 );
 			card.cardFront = Sprite( "card_front", 700, 900 );
 			card.character = Add<Image>( "Character", card.transform );
