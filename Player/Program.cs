@@ -74,7 +74,10 @@ namespace Player
 						break;
 					case "click":
 						Button button = Find<Button>( words[1] );
-						if( button != null && !button.interactable ) throw new InvalidOperationException( words[1] + " can't be pressed" );
+						for( Transform t = button.transform; t != null; t = t.parent )
+						{
+							if( !button.interactable || t.localScale.x == 0 ) throw new InvalidOperationException( words[1] + " can't be pressed" );
+						}
 						button.onClick.Invoke();
 						break;
 					case "select":
