@@ -43,7 +43,6 @@ namespace UnityEngine
 			held = pressed;
 		}
 
-		public static bool GetMouseButton( int button ) { return button == 0 && held; }
 		public static bool GetMouseButtonDown( int button ) { return button == 0 && down; }
 		public static bool GetMouseButtonUp( int button ) { return button == 0 && up; }
 
