@@ -116,7 +116,6 @@ namespace Player
 
 			CreditsPanel credits = assistant.creditsPanel = Add<CreditsPanel>( "CreditsPanel", deck.transform, 0, 0, false );
 			credits.scroll = Add<ScrollRect>( "CreditsScroll", credits.transform );
-			Label( "CreditsText", credits.scroll.transform, "Story, art and code: the game's makers." );
 			Button( "Back", credits.transform, credits.OnTapBack, 0, -800, "Back" );
 
 			EndMenu end = Add<EndMenu>( "EndMenu" );

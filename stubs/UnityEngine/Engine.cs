@@ -97,7 +97,6 @@ namespace UnityEngine
 	public struct Ray
 	{
 		public Vector3 origin;
-		public Vector3 direction;
 	}
 
 	public struct RaycastHit
@@ -177,7 +176,6 @@ namespace UnityEngine
 		{
 			Ray ray = new Ray();
 			ray.origin = ScreenToWorldPoint( screen );
-			ray.direction = Vector3.forward;
 			return ray;
 		}
 	}
@@ -354,7 +352,7 @@ namespace UnityEngine
 
 		Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
 		public string state { get; private set; }
-		public float stateTime { get; private set; }
+		float stateTime;
 
 		/// <summary>Events are a time followed by a method name, as many as the clip has.</summary>
 		public void AddClip( string clipName, float length, params object[] events )

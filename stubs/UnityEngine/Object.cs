@@ -372,7 +372,7 @@ namespace UnityEngine
 	/// </summary>
 	public static class EngineLoop
 	{
-		public static List<GameObject> roots = new List<GameObject>();
+		internal static List<GameObject> roots = new List<GameObject>();
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 
 		/// <summary>Forgets the scene, for a new one in the same process.</summary>
