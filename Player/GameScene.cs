@@ -18,6 +18,7 @@ namespace Player
 			// The canvas is 1080 x 1920 units at the camera's scale: one world unit a screen pixel, (0, 0) the centre.
 			Add<Camera>( "Main Camera" ).orthographicSize = Screen.height / 2f;
 			Add<SceneController>( "SceneController" );
+			Add<Session>( "Session" );
 			aMusicController music = Add<aMusicController>( "MusicController" );
 			music.audioSource = music.gameObject.AddComponent<AudioSource>();
 			music.tracks = new AudioClip[] { Clip( "theme", 120 ) };
@@ -40,6 +41,7 @@ namespace Player
 				Button( "English", language.transform, () => language.OnSelectLanguage( 0 ), -250, 0, "English" ),
 				Button( "Dutch", language.transform, () => language.OnSelectLanguage( 1 ), 250, 0, "Nederlands" ) };
 			language.continueButton = Button( "LanguageContinue", language.transform, language.OnTapOk, 0, -600, "" );
+			language.continueButton.gameObject.SetActive( false );
 			language.StorySprites_en = Enumerable.Range( 1, 4 ).Select( i => Sprite( "story" + i + "_en", 400, 300 ) ).ToArray();
 			language.StorySprites_nl = Enumerable.Range( 1, 4 ).Select( i => Sprite( "story" + i + "_nl", 400, 300 ) ).ToArray();
 
@@ -100,6 +102,7 @@ namespace Player
 			animator.AddClip( "ShowDropdown", 0.5f, 0.5f, "OnFinishShowingDropdown" );
 			animator.AddClip( "HideDropdown", 0.5f, 0.5f, "OnFinishHidingDropdown" );
 			assistant.assistantButton = Button( "Assistant", assistant.transform, assistant.OnTapAssistant, -400 );
+			assistant.assistantButton.interactable = false;
 			assistant.assitantText = Label( "Hint", assistant.transform, "", 0, 150 );
 			assistant.daysLabel = Label( "WeeksLost", assistant.transform, "", 400, 150 );
 			assistant.arrowButton = Button( "Arrow", assistant.transform, assistant.OnTapArrow, 400 );

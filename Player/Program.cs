@@ -37,7 +37,7 @@ namespace Player
 			return 0;
 		}
 
-		/// <summary>Builds the scene, runs its first frame, then one command a line.</summary>
+		/// <summary>Builds the scene, runs its first frame, then one command a line; quits when the input ends.</summary>
 		public static void Run( string scene, string prefsFile, TextReader input )
 		{
 			EngineLoop.Reset();
@@ -58,6 +58,7 @@ namespace Player
 					Execute( command );
 				}
 			}
+			Application.Quit();
 		}
 
 		static void Execute( string command )

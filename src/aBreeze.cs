@@ -263,8 +263,7 @@ public abstract class aBreeze
 			}
 			else
 			{
-				End();
-				Finish();
+				EndUpdate();
 			}
 		}
 	}

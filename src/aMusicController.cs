@@ -12,6 +12,7 @@ public class aMusicController : aRoot<aMusicController> {
 	public AudioSource audioSource;
 	public AudioClip[] tracks;
 	private float time;
+	private float adjustmentTime;
 	private Phase phase;
 	
 	public float volume = 0.5f;
@@ -57,9 +58,7 @@ public class aMusicController : aRoot<aMusicController> {
 			if(Mathf.Abs(main.trackVolumeAdjustment - trackVolumeAdjustment) > 0.001f) {
 				main.phase = Phase.AdjustVolume;
 				main.nextTrackAdjustment = trackVolumeAdjustment;
-				// The ramp in Update divides by fadeTime, not adjustmentTime, so a longer
-				// adjustmentTime overshoots rather than slowing the ramp.
-				main.time = adjustmentTime;
+				main.time = main.adjustmentTime = adjustmentTime;
 			}
 		}
 		else {
@@ -132,9 +131,9 @@ public class aMusicController : aRoot<aMusicController> {
 				audioSource.volume = (time / fadeTime) * volume * trackVolumeAdjustment;
 			}
 			else if(phase == Phase.AdjustVolume) {
-				// Starts near the target and moves toward the old adjustment as time falls; the
-				// expiry branch then jumps to the target.
-				float value = (trackVolumeAdjustment + (nextTrackAdjustment - trackVolumeAdjustment) * (time / fadeTime));
+				// Moves from the old adjustment to the new one as time falls; the expiry branch
+				// ends on the new one.
+				float value = (nextTrackAdjustment + (trackVolumeAdjustment - nextTrackAdjustment) * (time / adjustmentTime));
 				audioSource.volume = value * volume;
 			}
 		}

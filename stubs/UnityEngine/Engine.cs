@@ -247,6 +247,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Sends OnApplicationQuit to the active scripts, as Unity does when a program quits.</summary>
+		public static void Quit()
+		{
+			foreach( GameObject obj in EngineLoop.All( true ) )
+			{
+				obj.SendMessage( "OnApplicationQuit" );
+			}
+		}
+
 		/// <summary>Prints the address.</summary>
 		public static void OpenURL( string url )
 		{

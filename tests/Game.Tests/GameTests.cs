@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARelaunchWithACountryAndNoLanguageShowsNoContinueUntilOneIsChosen()
+		{
+			string prefs = Run.NewPrefs();
+			Screens( "click LogoContinue\nclick Country2\n", prefs );
+			string[] s = Screens( "click LogoContinue\nshow\nclick Dutch\nshow\n", prefs );
+			Assert.DoesNotContain( "LanguageContinue", s[1] );
+			Has( s[2], "LanguageContinue (0, -600, 0) Image none alpha 1 Button" );
+		}
+
+		[Fact]
 		public void StoriesOneAndTwoOpenThreeAndFourWait()
 		{
 			string[] s = Screens( ToStories + "click Story3\nwait 0.3\nshow\nclick Story3\nwait 0.3\nshow\nclick Story2\nwait 0.3\nshow\nclick StoryContinue\nwait 3\nshow\n" );
@@ -104,10 +115,17 @@ namespace Game.Tests
 		[Fact]
 		public void AssistantDropdownOpensAndCloses()
 		{
-			string[] s = InStory( "click Assistant\nshow\nwait 0.6\nshow\nclick Arrow\nwait 0.6\nshow\n" );
+			string[] s = InStory( Right + "wait 2\nclick Assistant\nshow\nwait 0.6\nshow\nclick Arrow\nwait 0.6\nshow\n" );
 			Has( s[1], "Animator ShowDropdown", "Arrow (400, -850, 0) Image none alpha 1 Button (disabled)" );
 			Has( s[2], "Arrow (400, -850, 0) Image none alpha 1 Button\n" );
 			Has( s[3], "Animator HideDropdown" );
+		}
+
+		[Fact]
+		public void TheAssistantCantBeTappedBetweenCardsSoSwipesGoOn()
+		{
+			string output = Run.Scene( "game", "click LogoContinue\n" + Begin + Right + "wait 1.3\nclick Assistant\nwait 3\n" + Right + "wait 3\nshow\n", Prefs() );
+			Has( output, "Assistant can't be pressed", "WEEKS LEFT: 47" );
 		}
 
 		[Fact]
@@ -240,15 +258,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MusicFadesToTheTrackAdjustmentAndFollowsANewOne()
+		public void MusicFadesToTheTrackAdjustmentAndRampsToANewOne()
 		{
 			Run.Scene( "game", "" );
 			aMusicController.Play( 0, 0.5f );
 			for( int i = 0; i < 126; i++ ) EngineLoop.Frame();   // fade-out, then fade-in
 			Assert.Equal( 0.25f, aMusicController.main.audioSource.volume, 3 );
-			aMusicController.Play( 0, 1f );
+			aMusicController.Play( 0, 1f, 2f );
+			for( int i = 0; i < 60; i++ ) EngineLoop.Frame();   // halfway from the old volume to the new one
+			Assert.Equal( 0.375f, aMusicController.main.audioSource.volume, 3 );
 			for( int i = 0; i < 66; i++ ) EngineLoop.Frame();
 			Assert.Equal( 0.5f, aMusicController.main.audioSource.volume, 3 );
+		}
+
+		/// <summary>Input that finishes story 2, then ends.</summary>
+		class FinishStory2 : StringReader
+		{
+			public FinishStory2() : base( "" ) { }
+			public override string ReadLine() { Session.main.DidFinishStory( 2 ); return null; }
+		}
+
+		[Fact]
+		public void AFinishedStoryIsKeptForTheNextRun()
+		{
+			string prefs = Run.NewPrefs();
+			Player.Program.Run( "game", prefs, new FinishStory2() );
+			Run.Scene( "game", "", prefs );
+			Assert.Equal( "0010", string.Concat( Enumerable.Range( 0, 4 ).Select( i => Session.main.HasFinishedStory( i ) ? "1" : "0" ) ) );
 		}
 	}
 }

@@ -32,7 +32,7 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>The animation library, calvovo's serializer, Session and aSpritePack, as the scripts use them.</summary>
+	/// <summary>The animation library, calvovo's serializer and aSpritePack, as the scripts use them.</summary>
 	public class LibraryTests
 	{
 		static Anim Make( Transform parent = null )
@@ -54,7 +54,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData( 0f, 0.11f, 1, "B1 E8 " )]
 		[InlineData( 0.11f, 0.11f, 2, "B7 E14 B21 E28 " )]
-		[InlineData( 0.11f, 0f, 1, "B7 " )]
+		[InlineData( 0.11f, 0f, 1, "B7 E7 " )]
 		public void DelayTimeAndLoopsTimeTheCallbacks( float delay, float time, int loops, string log )
 		{
 			EngineLoop.Reset();
@@ -193,16 +193,6 @@ namespace Game.Tests
 			string[] words = { "a b", "c" };
 			Assert.Equal( words, Serialize.GetParts( Serialize.StringArray( words ) ) );
 			Assert.Equal( new[] { "" }, Serialize.GetParts( Serialize.StringArray( new string[0] ) ) );
-		}
-
-		[Fact]
-		public void SessionKeepsEachFinishedStory()
-		{
-			EngineLoop.Reset();
-			Session session = new GameObject( "session" ).AddComponent<Session>();
-			session.DidFinishStory( 0 );
-			session.DidFinishStory( 3 );
-			Assert.Equal( "1001", string.Concat( Enumerable.Range( 0, 4 ).Select( i => Session.main.HasFinishedStory( i ) ? "1" : "0" ) ) );
 		}
 
 		// Slip: Awake skipped the start sprite, since SetSprite ignores the index it already has.
