@@ -13,6 +13,7 @@ namespace Player
 		public static void Build()
 		{
 			EditorMenu menu = Add<EditorMenu>( "EditorMenu" );
+			menu.deaths = new string[0];
 			Transform m = menu.transform;
 			menu.loadField = Field( "LoadField", m, null, -300, 900 );
 			Button( "Load", m, menu.TapToLoadInfo, 0, 900, "Load" );

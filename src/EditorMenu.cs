@@ -498,7 +498,8 @@ public class EditorMenu : aRoot<EditorMenu>
     {
         main.currentCharacter = cardId / charactersPerBlock;
         main.characterDropdown.value = main.currentCharacter - 1;
-        // Set after the character: choosing it calls TapToSelectCharacter, which resets currentCard to 1.
+        // Set after the character: choosing it calls TapToSelectCharacter, which resets
+        // currentCard to 1.
         main.currentCard = cardId % charactersPerBlock;
         main.cardDropdown.value = main.currentCard - 1;
         main.ReloadCard();

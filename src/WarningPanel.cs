@@ -7,14 +7,14 @@ public class WarningPanel : aRoot<WarningPanel>
 {
 	public Text label;
 
-	public static void Show( string message )
+	public static void Show (string message)
 	{
-		main.gameObject.SetActive( true );
+		main.gameObject.SetActive (true);
 		main.label.text = message;
 	}
 
-	public void DidTapOk()
+	public void DidTapOk ()
 	{
-		gameObject.SetActive( false );
+		gameObject.SetActive (false);
 	}
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
 		public static Vector3 operator -( Vector3 a, Vector3 b ) { return new Vector3( a.x - b.x, a.y - b.y, a.z - b.z ); }
 		public static Vector3 operator *( Vector3 a, float f ) { return new Vector3( a.x * f, a.y * f, a.z * f ); }
-		public static Vector3 operator /( Vector3 a, float f ) { return new Vector3( a.x / f, a.y / f, a.z / f ); }
 		public static bool operator ==( Vector3 a, Vector3 b ) { return ( a - b ).sqrMagnitude < 1e-10f; }
 		public static bool operator !=( Vector3 a, Vector3 b ) { return !( a == b ); }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -60,7 +59,6 @@ namespace UnityEngine
 		public Color( float r, float g, float b, float a = 1f ) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white { get { return new Color( 1, 1, 1, 1 ); } }
 		public static Color black { get { return new Color( 0, 0, 0, 1 ); } }
-		public override string ToString() { return string.Format( "rgba({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", r, g, b, a ); }
 	}
 
 	public struct Rect
@@ -83,7 +81,6 @@ namespace UnityEngine
 		public static float Cos( float f ) { return (float) Math.Cos( f ); }
 		public static float Atan( float f ) { return (float) Math.Atan( f ); }
 		public static float Abs( float f ) { return Math.Abs( f ); }
-		public static float Min( float a, float b ) { return Math.Min( a, b ); }
 		public static float Max( float a, float b ) { return Math.Max( a, b ); }
 		public static int Min( int a, int b ) { return Math.Min( a, b ); }
 		public static int Clamp( int v, int min, int max ) { return v < min ? min : v > max ? max : v; }
@@ -97,6 +94,5 @@ namespace UnityEngine
 		static System.Random generator = new System.Random();
 		/// <summary>Min inclusive, max exclusive, as in Unity.</summary>
 		public static int Range( int min, int max ) { return max <= min ? min : generator.Next( min, max ); }
-		public static float Range( float min, float max ) { return min + (float) generator.NextDouble() * ( max - min ); }
 	}
 }

@@ -118,17 +118,16 @@ namespace UnityEngine.UI
 		public List<OptionData> options = new List<OptionData>();
 		public UnityEvent<int> onValueChanged = new UnityEvent<int>();
 
-		/// <summary>Clamped to the options; a different value calls the change listeners.</summary>
+		/// <summary>A different value, with options, is clamped to them and calls the change listeners.</summary>
 		public int value
 		{
 			get { return current; }
 			set
 			{
-				int clamped = Mathf.Clamp( value, 0, Math.Max( 0, options.Count - 1 ) );
-				if( clamped != current )
+				if( value != current && options.Count > 0 )
 				{
-					current = clamped;
-					onValueChanged.Invoke( clamped );
+					current = Mathf.Clamp( value, 0, options.Count - 1 );
+					onValueChanged.Invoke( current );
 				}
 			}
 		}

@@ -4,25 +4,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The card editor scene through the player, on a folder of card files made in a temp dir.</summary>
+	/// <summary>The card editor scene through the player, on a copy of Assets/Cards.</summary>
 	public class CardEditorTests
 	{
-		static readonly string[] files =
-		{
-			"characters.txt", "Minister\nAdvisor\n",
-			"deaths.txt", "1\nLost the vote\n\n2\nExiled\n\n",
-			"card_001.txt", "1\n2,1\n10,0,0,-5\n0,1002,0\n0,0,0,0\n0,1003,0,2002,3\n\n2\n0,1\n0,0,0,0\n1,1003,0\n0,5,0,0\n0,1003,0\n\n3\n0,1\n100,-100,0,0\n0\n0,0,0,0\n0\n\n",
-			"card_text_001_EN.txt", "1\nShall we pass the law?\nNo\nYes\n\n2\nThe vote is close.\\nAre you sure?\nWait\nVote\n\n3\nIt is done.\nOk\nOk\n\n",
-			"card_002.txt", "1\n0,2\n0,0,0,0\n0,2002,0\n0,0,0,0\n0,1001,4\n\n2\n0,2\n0,0,-10,0\n2\n0,0,0,20\n0,1003,5\n\n",
-			"card_text_002_EN.txt", "1\nThe advisor knocks.\nSend away\nLet in\n\n2\nHe has a plan.\nNo\nTell me\n\n",
-		};
-
-		/// <summary>The card files above and 1.png, a PNG header of 40x30, in a new folder.</summary>
+		/// <summary>A copy of Assets/Cards in a new folder.</summary>
 		static string Folder()
 		{
 			string dir = Directory.CreateTempSubdirectory( "cards" ).FullName;
-			for( int i = 0; i < files.Length; i += 2 ) File.WriteAllText( Path.Combine( dir, files[i] ), files[i + 1] );
-			File.WriteAllBytes( Path.Combine( dir, "1.png" ), new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 40, 0, 0, 0, 30, 8, 2, 0, 0, 0 } );
+			foreach( string file in Directory.GetFiles( Path.Combine( Player.Scene.Assets, "Cards" ) ) ) File.Copy( file, Path.Combine( dir, Path.GetFileName( file ) ) );
 			return dir;
 		}
 
@@ -45,7 +34,7 @@ namespace Game.Tests
 			string screen = Editor( Folder(), "type LoadField /no/such/folder\nclick Load" );
 			Assert.Equal( "Dropdown 0 [Minister | Advisor]", Shown( screen, "CharacterDropdown" ) );
 			Assert.Equal( "Dropdown 0 [Card 1 | Card 2 | Card 3]", Shown( screen, "CardDropdown" ) );
-			Assert.Equal( "Image 40x30 alpha 1", Shown( screen, "CardImage" ) );
+			Assert.Equal( "Image 400x815 alpha 1", Shown( screen, "CardImage" ) );
 			Assert.Equal( "InputField \"Shall we pass the law?\"", Shown( screen, "MainMessage" ) );
 			Assert.DoesNotContain( "Exception", screen );
 		}
@@ -54,7 +43,7 @@ namespace Game.Tests
 		public void ChoosingACharacterAndCardShowsItsTextsInfluencesDeathsAndTriggers()
 		{
 			string screen = Editor( Folder(), "select CharacterDropdown 1\nselect CardDropdown 1" );
-			Assert.Equal( "Image DefaultCard alpha 1", Shown( screen, "CardImage" ) );
+			Assert.Equal( "Image 674x815 alpha 1", Shown( screen, "CardImage" ) );
 			Assert.Equal( "InputField \"He has a plan.\"", Shown( screen, "MainMessage" ) );
 			Assert.Equal( "InputField \"Tell me\"", Shown( screen, "RightMessage" ) );
 			Assert.Equal( "InputField \"-10\"", Shown( screen, "LeftInfo3" ) );
@@ -107,6 +96,7 @@ namespace Game.Tests
 			Assert.Equal( "Dropdown 0 [Premier | Advisor | Character 3]", Shown( screen, "CharacterEditorDropdown" ) );
 			Assert.Equal( "Dropdown 2 [Premier | Advisor | Character 3]", Shown( screen, "CharacterDropdown" ) );
 			Assert.Equal( "Dropdown 0 [Card 1]", Shown( screen, "CardDropdown" ) );
+			Assert.Equal( "Image DefaultCard alpha 1", Shown( screen, "CardImage" ) );
 		}
 
 		[Theory]
@@ -147,7 +137,24 @@ namespace Game.Tests
 		{
 			string dir = Folder(), saved = Directory.CreateTempSubdirectory( "saved" ).FullName;
 			Editor( dir, "type SaveField " + saved + "\nclick Save" );
-			for( int i = 0; i < files.Length; i += 2 ) Assert.Equal( files[i + 1], File.ReadAllText( Path.Combine( saved, files[i] ) ) );
+			foreach( string file in Directory.GetFiles( dir, "*.txt" ) ) Assert.Equal( File.ReadAllText( file ), File.ReadAllText( Path.Combine( saved, Path.GetFileName( file ) ) ) );
+		}
+
+		[Fact]
+		public void SavingAFolderWithoutDeathsWritesTheCardFiles()
+		{
+			string dir = Folder(), saved = Directory.CreateTempSubdirectory( "saved" ).FullName;
+			File.Delete( Path.Combine( dir, "deaths.txt" ) );
+			Assert.DoesNotContain( "Exception", Editor( dir, "type SaveField " + saved + "\nclick Save" ) );
+			Assert.Equal( File.ReadAllText( Path.Combine( dir, "card_002.txt" ) ), File.ReadAllText( Path.Combine( saved, "card_002.txt" ) ) );
+		}
+
+		[Fact]
+		public void AOneCharacterFolderShowsItsNameInTheCharactersPanel()
+		{
+			string dir = Folder();
+			File.WriteAllText( Path.Combine( dir, "characters.txt" ), "Minister\n" );
+			Assert.Equal( "InputField \"Minister\"", Shown( Editor( dir, "" ), "CharacterName" ) );
 		}
 
 		[Theory]

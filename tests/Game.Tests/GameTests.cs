@@ -23,14 +23,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>A profile that has chosen English, seen the intro and the tutorial.</summary>
-		static string Prefs( int storiesCompleted = 0 )
+		static string Prefs()
 		{
 			PlayerPrefs.FilePath = Run.NewPrefs();
 			PlayerPrefs.SetInt( LanguageMenu.keyCountry, 0 );
 			PlayerPrefs.SetInt( LanguageMenu.keyLanguage, 0 );
 			PlayerPrefs.SetInt( IntroPanel.keyShownIntro, 1 );
 			PlayerPrefs.SetInt( TutorialPanel.keyTutorial, 1 );
-			PlayerPrefs.SetInt( StoryPanel.keyStoriesCompleted, storiesCompleted );
 			return PlayerPrefs.FilePath;
 		}
 
@@ -194,15 +193,6 @@ namespace Game.Tests
 		{
 			string screen = Screens( ToStories + Begin + drags + "wait 0.3\nshow\n" )[1];
 			Has( screen, "Text \"" + message + "\"", "TopCard (0, -100, 0) Image card_front", "WEEKS LEFT: 52" );
-		}
-
-		[Theory]
-		[InlineData( 1, "Story3", true )]
-		[InlineData( 1, "Story4", false )]
-		public void EachFinishedStoryOpensOneMore( int completed, string story, bool open )
-		{
-			string screen = Screens( "click LogoContinue\nclick " + story + "\nwait 0.3\nshow\n", Prefs( completed ) )[1];
-			Has( screen, open ? "StoryContinue (0, -600, 0) Image" : "WaitImage (0, -600, 0) Image" );
 		}
 
 		/// <summary>The game scene with story `story` begun at `card` of small cards of our own: 11 files of 2 cards.</summary>

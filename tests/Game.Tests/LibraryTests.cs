@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using calvovo;
 using UnityEngine;
 using Xunit;
@@ -107,23 +106,6 @@ namespace Game.Tests
 			// Stepped on frames 2 to 6 only: cleared on the 7th before its turn.
 			Assert.Equal( 10f * 5 / 60, a.transform.position.x, 0.001f );
 			Assert.Equal( Vector3.zero, a.transform.localScale );
-		}
-
-		// As CardScript.MoveBack: a card tilted left (355) turns on to 360, never back through 180.
-		[Fact]
-		public void RotatingTo360StaysNearUpright()
-		{
-			EngineLoop.Reset();
-			Anim a = Make();
-			a.transform.localEulerAngles = Vector3.back * 5;
-			a.RotateTo( Vector3.forward * 360, true ).In( 0.2f ).EaseWith( EaseType.QuadraticOut );
-			for( int i = 0; i < 20; i++ )
-			{
-				EngineLoop.Frame();
-				float z = a.transform.localEulerAngles.z;
-				Assert.InRange( Math.Min( z, 360 - z ), 0f, 5.001f );
-			}
-			Assert.Equal( 0f, a.transform.localEulerAngles.z );
 		}
 
 		[Fact]

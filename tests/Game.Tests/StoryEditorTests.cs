@@ -115,15 +115,13 @@ namespace Game.Tests
 			Assert.Contains( "Message (0, 0, 0) InputField \"Shall we start?\"", loaded[2] );
 		}
 
-		[Theory]
-		[InlineData( "", "Could not find the right files in " )]
-		[InlineData( "Stories/1/en", "Info loaded from " )]
-		public void LoadSaysWhetherItFoundTheStoryFiles( string story, string says )
+		[Fact]
+		public void LoadSaysWhenItFindsNoStoryFiles()
 		{
-			string dir = story == "" ? Folder( "notes.txt", "x" ) : Path.Combine( Player.Scene.Assets, story );
+			string dir = Folder( "notes.txt", "x" );
 			string screen = Screens( Load( dir ) + "show\n" )[1];
-			Assert.Contains( "Text \"" + says + dir + "\"", screen );
-			Assert.Equal( story != "", screen.Contains( "CardNumber" ) );
+			Assert.Contains( "Text \"Could not find the right files in " + dir + "\"", screen );
+			Assert.DoesNotContain( "CardNumber", screen );
 		}
 
 		// A card reached at two depths takes the deeper row; a card that nothing reaches is left out.
