@@ -65,7 +65,7 @@ public class Card {
 		if(characterIndex < 0 || characterIndex >= cards.Length) {
 			return null;
 		}
-        if (cardIndex < 0 || cardIndex >= cards[characterIndex].Length)
+        if (cards[characterIndex] == null || cardIndex < 0 || cardIndex >= cards[characterIndex].Length)
         {
 			return null;
 		}

@@ -99,7 +99,8 @@ public class CardEditorPanel : aRoot<CardEditorPanel> {
 		} else {
 			card.details = null;
 		}
-		Refresh ();
+		// Only the details button follows; the fields keep what was typed and not yet saved.
+		detailsButton.gameObject.SetActive(card.details != null);
 	}
 
 	public void DidTapDetailsButton () {
@@ -113,7 +114,6 @@ public class CardEditorPanel : aRoot<CardEditorPanel> {
 	static public void SaveDetails (string detailsText) {
 		// Trailing newlines, carriage returns and spaces are trimmed from all stored text.
 		main.card.details = detailsText.TrimEnd(new char[] { '\n', '\r', ' '});
-		main.Refresh();
 	}
 
 	public void DidTapSave () {

@@ -166,14 +166,16 @@ public class DeckScript : aRoot<DeckScript>
                 break;
         }
 
-        // Character names have no language 3 branch here, so that setting reads the plain
-        // character file.
+        // Character names follow the same language as the cards.
         if (lang == 1)
         {
             Card.ReadCharacters(main.charactersTextFile_nl[main.currentStory]);
         } else if(lang == 2)
         {
             Card.ReadCharacters(main.charactersTextFile_fr[main.currentStory]);
+        } else if (lang == 3)
+        {
+            Card.ReadCharacters(main.charactersTextFile_de[main.currentStory]);
         } else
         {
             Card.ReadCharacters(main.charactersTextFile[main.currentStory]);

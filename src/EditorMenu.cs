@@ -277,7 +277,8 @@ public class EditorMenu : aRoot<EditorMenu>
             }
         }
         // Stories are worked out only after every file is read, since followups can point into
-        // sets read later.
+        // sets read later. A folder without card files opens on a blank card 1 of character 1.
+        GetCard(1, 1);
         FindStories();
     }
 
@@ -705,7 +706,7 @@ public class EditorMenu : aRoot<EditorMenu>
             }
             else
             {
-                var substoryCard = CardAt(effect.followup[i].card);
+                var substoryCard = GetCard(effect.followup[i].card);
                 if (substoryCard.eType == EditorCard.EType.None || substoryCard.eType == EditorCard.EType.Story)
                     substoryCard.eType = EditorCard.EType.Substory;
             }

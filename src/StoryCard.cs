@@ -41,9 +41,9 @@ public class StoryCard
 	{
 		StoryCard card = StoryCard.empty;
 		card.id = id;
-		// Appending "\n" and then trimming removes trailing line breaks. Empty fields are dropped,
-		// so an empty message shifts every later field.
-		string[] values = (info + "\n").TrimEnd ("\r\n".ToCharArray ()).Replace ("\r", string.Empty).Split (new string[]{ splitString }, StringSplitOptions.RemoveEmptyEntries);
+		// Appending "\n" and then trimming removes trailing line breaks. Empty fields are kept, so
+		// an empty message or answer stays in its place.
+		string[] values = (info + "\n").TrimEnd ("\r\n".ToCharArray ()).Replace ("\r", string.Empty).Split (new string[]{ splitString }, StringSplitOptions.None);
 
 		card.message = values [0];
 		Debug.Log("id: " + id + "info: " + info);

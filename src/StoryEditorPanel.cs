@@ -150,14 +150,15 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 
 		lines.Clear();
 
-		// link
-		for (int depth = 1; depth < cardsByDepth.Count - 1; depth++) {
+		// link; the last row too, as a link back to an earlier card can start there
+		for (int depth = 1; depth < cardsByDepth.Count; depth++) {
 			for (int index = 0; index < cardsByDepth[depth].Count; index++) {
 				int cardId = cardsByDepth[depth][index];
 				StoryCard card = cards [cardId / 1000] [cardId % 1000];
 				StoryEditorCard editorCard = editorCards [cardId / 1000] [cardId % 1000];
 				
-				if(card.leftCard > 0) {
+				// A link to a card that does not exist yet has no line.
+				if(card.leftCard > 0 && GetEditorCard (card.leftCard / 1000, card.leftCard % 1000) != null) {
 					// When both answers lead to the same card, one straight line from the top
 					// centre is drawn instead of two.
 					if(card.leftCard == card.rightCard) {
@@ -204,7 +205,7 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 					}
 				}
 				
-				if(card.rightCard > 0 && card.rightCard != card.leftCard) {
+				if(card.rightCard > 0 && card.rightCard != card.leftCard && GetEditorCard (card.rightCard / 1000, card.rightCard % 1000) != null) {
 					StoryEditorCard right = editorCards [card.rightCard / 1000] [card.rightCard % 1000];
 					
 					LineScript rightLine = Instantiate(rightLinePrefab);
@@ -281,13 +282,15 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 	public void DidTapOkSaveInfo ()
 	{
 		string path = GetPath();
+		// The fallback folder is made on the first save.
+		Directory.CreateDirectory (path);
 		
 		// remove old
 		string[] oldFiles = Directory.GetFiles (path, "*.txt");
 		
 		for (int a = 0; a < oldFiles.Length; a++) {
 			string name = System.IO.Path.GetFileNameWithoutExtension (oldFiles [a]);
-			if (name.Contains ("characters") || name.Contains ("card_"))
+			if (name == "characters" || System.Text.RegularExpressions.Regex.IsMatch (name, "^card_[0-9]{3}$"))
 				File.Delete (oldFiles [a]);
 		}
 		
@@ -322,7 +325,7 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 	{
 		string path = GetPath();
 		
-		string[] files = Directory.GetFiles (path, "*.txt");
+		string[] files = Directory.Exists (path) ? Directory.GetFiles (path, "*.txt") : new string[0];
 		
 		// Data is cleared before reading. If no files match, only the character list remains, and
 		// it has been padded with empty card lists.
@@ -345,7 +348,7 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 			if (p == "characters" || p == "Story\\characters") {
 				characters = new List<string> (File.ReadAllLines (file));
 			} else if (p.StartsWith ("card_") || p.StartsWith ("Story\\card_")) {
-				int c = calvovo.Parse.Integer (p.Substring (5, 3));
+				int c = calvovo.Parse.Integer (p.Substring (p.IndexOf ("card_") + 5, 3));
 				while (cards.Count <= c) {
 					cards.Add (new List<StoryCard> (new StoryCard[]{ StoryCard.empty }));
 				}
@@ -425,27 +428,58 @@ public class StoryEditorPanel : aRoot<StoryEditorPanel>
 		if (currentDepthCards.Count == 0)
 			return;
 		
-		// Duplicates within a level are removed, but a link back to an earlier card keeps the
-		// search going with no end.
+		// Duplicates within a level are removed, and a link back to a card that leads here is not
+		// followed, so a loop ends the search.
 		List<int> possibleDepth = new List<int> (currentDepthCards.Count * 2);
 
 		for (int a = 0; a < currentDepthCards.Count; a ++) {
 			int card = currentDepthCards [a];
+			// A link to a card that does not exist yet is left out of the tree.
+			if (!Exists (card))
+				continue;
 			
 			// Each visit overwrites the depth, so the final value is the last level where the card
 			// was reached.
 			cardDepth [card / 1000] [card % 1000] = depth;
 
 			int storyId = cards [card / 1000] [card % 1000].leftCard;
-			if (storyId > 0 && !possibleDepth.Contains (storyId))
+			if (storyId > 0 && !possibleDepth.Contains (storyId) && !LinksBack (card, storyId))
 				possibleDepth.Add (storyId);
 
 			storyId = cards [card / 1000] [card % 1000].rightCard;
-			if (storyId > 0 && !possibleDepth.Contains (storyId))
+			if (storyId > 0 && !possibleDepth.Contains (storyId) && !LinksBack (card, storyId))
 				possibleDepth.Add (storyId);
 		}
 		
 		if (possibleDepth.Count > 0)
 			FindCardDepth (possibleDepth, depth + 1);
+	}
+
+	/// <summary>
+	/// True when target already has a depth and leads, link by link, back to card.
+	/// </summary>
+	private bool LinksBack (int card, int target)
+	{
+		if (!Exists (target) || cardDepth [target / 1000] [target % 1000] == 0)
+			return false;
+
+		List<int> reached = new List<int> (new int[]{ target });
+		for (int a = 0; a < reached.Count; a++) {
+			if (reached [a] == card)
+				return true;
+			if (!Exists (reached [a]))
+				continue;
+			StoryCard linked = cards [reached [a] / 1000] [reached [a] % 1000];
+			if (linked.leftCard > 0 && !reached.Contains (linked.leftCard))
+				reached.Add (linked.leftCard);
+			if (linked.rightCard > 0 && !reached.Contains (linked.rightCard))
+				reached.Add (linked.rightCard);
+		}
+		return false;
+	}
+
+	private bool Exists (int cardId)
+	{
+		return cardId / 1000 < cards.Count && cardId % 1000 < cards [cardId / 1000].Count;
 	}
 }

@@ -52,8 +52,8 @@ public class StoryMenu : aRoot<StoryMenu>
 
 	public void TapToSelectSubstory(Dropdown dropdown){
 		if(dropdown.value > 0){
-			// Option text is "card/delay", so the first four characters are read as the card id.
-			string idString = dropdown.options[dropdown.value].text.Substring(0, 4);
+			// Option text is "card/delay", so the text before the slash is the card id.
+			string idString = dropdown.options[dropdown.value].text.Split('/')[0];
 			EditorMenu.SelectCard(calvovo.Parse.Integer(idString));
 		}
 	}

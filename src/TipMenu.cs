@@ -34,8 +34,8 @@ public class TipMenu : aRoot<TipMenu> {
 			main.tipLabel.text = string.Empty;
 			main.tipPanels[index].gameObject.SetActive(true);
 		} else {
+			// Any other index shows a random tip text with no panel.
 			main.tipLabel.text = main.tipMessages[Random.Range(0, main.tipMessages.Length)];
-			main.tipPanels[index].gameObject.SetActive(true);
 		}
 		main.gameObject.SetActive(true);
 		main.continueLabel.gameObject.SetActive(false);

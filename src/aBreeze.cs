@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public abstract class aBreeze 
 {
-	protected readonly int typeId;
+	protected int typeId;
 	public float time;
 	protected float totalTime = 0;
 	protected float currentTime = 0;
@@ -640,8 +640,7 @@ public class aFade : aBreeze<aFade>
 	protected float deltaAlpha;
 
 	/// <summary>
-	/// This field is separate from typeId, which stays at its default 0, so IsType and Type report
-	/// None.
+	/// The constructor hands this to typeId, so IsType and Type report Fade.
 	/// </summary>
 	protected int breezeType = (int) ofType.Fade;
 
@@ -651,6 +650,7 @@ public class aFade : aBreeze<aFade>
 		this.initialAlpha = initialAlpha;
 		this.finalAlpha = finalAlpha;
 		this.deltaAlpha = deltaAlpha;
+		typeId = breezeType;
 		easeFunction = EaseFunctions[defaultEaseFunction];
 	}
 
@@ -710,6 +710,7 @@ public class aMovement : aBreeze<aMovement>
 		this.finalPosition = finalPosition;
 		this.distance = distance;
 		this.localMovement = localMovement;
+		typeId = breezeType;
 
 		// Writes the start position at construction, so the target jumps there even if a delay is
 		// still pending.

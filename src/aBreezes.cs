@@ -18,6 +18,7 @@ public class aRotation : aBreeze<aRotation>
 		this.finalRotation = finalRotation;
 		this.deltaRotation = deltaRotation;
 		this.localRotation = localRotation;
+		typeId = (int) ofType.Rotate;
 		easeFunction = EaseFunctions[defaultEaseFunction];
 	}
 
@@ -63,6 +64,7 @@ public class aScale : aBreeze<aScale>
 		this.initialScale = initialScale;
 		this.finalScale = finalScale;
 		this.deltaScale = deltaScale;
+		typeId = (int) ofType.Scale;
 		easeFunction = EaseFunctions[defaultEaseFunction];
 	}
 

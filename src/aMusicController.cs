@@ -64,13 +64,14 @@ public class aMusicController : aRoot<aMusicController> {
 		else {
 			// Stored before the fade-out so Update can apply it when the next track starts.
 			main.nextTrackAdjustment = trackVolumeAdjustment;
+			// A playing track fades out first; with none playing the new one starts at once.
+			bool wasPlaying = main.currentTrack >= 0;
 			main.currentTrack = trackIndex;
-			// currentTrack was just set, so a non-negative index always fades out first; PlayTrack
-			// here only runs for negative indexes, where it does nothing.
-			if(main.currentTrack >= 0) {
+			if(wasPlaying) {
 				main.StopTrack();
 			}
 			else {
+				main.trackVolumeAdjustment = main.nextTrackAdjustment;
 				main.PlayTrack();
 			}
 		}

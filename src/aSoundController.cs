@@ -62,10 +62,10 @@ public class aSoundController : aRoot<aSoundController> {
 			source.clip = audioClip;
 			source.Play();
 		}
-		// Every source, finished or looping, is tracked; reaching maxSources destroys the oldest
+		// Every source, finished or looping, is tracked; passing maxSources destroys the oldest
 		// even if it is still playing, looping ones included.
 		audioSources.Add(source);
-		if(audioSources.Count >= maxSources) {
+		if(audioSources.Count > maxSources) {
 			AudioSource source2 = audioSources[0];
 			// Entries already destroyed by the timer stay in the list until pushed out here.
 			audioSources.RemoveAt(0);

@@ -15,9 +15,8 @@ public class anInterfaceController : aRoot<anInterfaceController> {
 	void Awake () {
 		Debug.Log("anInterfaceController.Awake()");
 		for(int i=0; i < layers.Length; i++) {
-			// Layers are masked to 0..31 to fit one int bit; a duplicate layer in the array is
-			// added twice and corrupts the mask, unlike AddLayer.
-			layerMask += (1 << (layers[i] & 31));
+			// Layers are masked to 0..31 to fit one int bit; a duplicate layer sets the same bit.
+			layerMask |= (1 << (layers[i] & 31));
 		}
 	}
 	//============================================================================

@@ -345,8 +345,9 @@ namespace calvovo {
 					brackets--;
 				}
 			}
-			// When the whole input is one braced group it unwraps and splits again.
-			if(input[start] == '{' && input[input.Length - 1] == '}') {
+			// When the whole input is one braced group it unwraps and splits again; a trailing comma
+			// leaves one empty last part.
+			if(start < input.Length && input[start] == '{' && input[input.Length - 1] == '}') {
 				if(parts.Count == 0) {
 					return Parts(input.Substring(1, input.Length - 2));
 				}

@@ -40,6 +40,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFolderWithoutCardFilesOpensOnABlankCard()
+		{
+			string screen = Editor( Directory.CreateTempSubdirectory( "empty" ).FullName, "" );
+			Assert.DoesNotContain( "Exception", screen );
+			Assert.Equal( "Dropdown 0 [Card 1]", Shown( screen, "CardDropdown" ) );
+		}
+
+		[Fact]
 		public void ChoosingACharacterAndCardShowsItsTextsInfluencesDeathsAndTriggers()
 		{
 			string screen = Editor( Folder(), "select CharacterDropdown 1\nselect CardDropdown 1" );
@@ -155,6 +163,31 @@ namespace Game.Tests
 			string dir = Folder();
 			File.WriteAllText( Path.Combine( dir, "characters.txt" ), "Minister\n" );
 			Assert.Equal( "InputField \"Minister\"", Shown( Editor( dir, "" ), "CharacterName" ) );
+		}
+
+		/// <summary>Card 1001's delayed trigger 2002/3 pointed at another card.</summary>
+		static string Retarget( string dir, string card )
+		{
+			string file = Path.Combine( dir, "card_001.txt" );
+			File.WriteAllText( file, File.ReadAllText( file ).Replace( "2002,3", card + ",3" ) );
+			return dir;
+		}
+
+		[Fact]
+		public void ASubstoryOfCharacter10SelectsItsCard()
+		{
+			string dir = Retarget( Folder(), "10001" );
+			File.WriteAllText( Path.Combine( dir, "characters.txt" ), "Minister\nAdvisor\n3\n4\n5\n6\n7\n8\n9\nJudge\n" );
+			File.WriteAllText( Path.Combine( dir, "card_010.txt" ), "1\n0,10\n0,0,0,0\n0\n0,0,0,0\n0\n\n" );
+			File.WriteAllText( Path.Combine( dir, "card_text_010_EN.txt" ), "1\nOrder!\nNo\nYes\n\n" );
+			Assert.Equal( "InputField \"Order!\"", Shown( Editor( dir, "select PanelDropdown 1\nselect SubstoryDropdown 1" ), "MainMessage" ) );
+		}
+
+		[Fact]
+		public void ADelayedTriggerToACardBeyondTheFolderLoadsAsABlankSubstory()
+		{
+			Assert.DoesNotContain( "Exception", Editor( Retarget( Folder(), "2005" ), "" ) );
+			Assert.Equal( "Substory", EditorMenu.CardAt( 2005 ).eType.ToString() );
 		}
 
 		[Theory]

@@ -157,8 +157,8 @@ namespace Game.Tests
 		[Fact]
 		public void MusicOnFadesTheTrackInAndOffFadesItOut()
 		{
-			string[] s = InStory( "click MainMenu\nclick Music\nwait 1.5\nshow\nwait 1\nshow\nclick Music\nwait 1.1\nshow\n" );
-			Has( s[1], "MusicLabel (0, -200, 0) Text \"Music: ON\"", "Playing theme volume 0.25" );
+			string[] s = InStory( "click MainMenu\nclick Music\nwait 0.5\nshow\nwait 1\nshow\nclick Music\nwait 1.1\nshow\n" );
+			Has( s[1], "MusicLabel (0, -200, 0) Text \"Music: ON\"", "Playing theme volume 0.26" );
 			Has( s[2], "Playing theme volume 0.5" );
 			Has( s[3], "Music: OFF", "Playing theme volume 0\n" );
 		}
@@ -252,13 +252,34 @@ namespace Game.Tests
 		{
 			Run.Scene( "game", "" );
 			aMusicController.Play( 0, 0.5f );
-			for( int i = 0; i < 126; i++ ) EngineLoop.Frame();   // fade-out, then fade-in
+			for( int i = 0; i < 126; i++ ) EngineLoop.Frame();   // nothing plays yet: a fade-in at once
 			Assert.Equal( 0.25f, aMusicController.main.audioSource.volume, 3 );
 			aMusicController.Play( 0, 1f, 2f );
 			for( int i = 0; i < 60; i++ ) EngineLoop.Frame();   // halfway from the old volume to the new one
 			Assert.Equal( 0.375f, aMusicController.main.audioSource.volume, 3 );
 			for( int i = 0; i < 66; i++ ) EngineLoop.Frame();
 			Assert.Equal( 0.5f, aMusicController.main.audioSource.volume, 3 );
+		}
+
+		[Fact]
+		public void AnIdPastTheLastCardFileHasNoCard()
+		{
+			Card.ReadCards( new[] { new TextAsset( "" ) } );
+			Assert.Null( Card.GetCard( 1001 ) );
+		}
+
+		[Fact]
+		public void TipsWithoutPanelsShowATipText()
+		{
+			EngineLoop.Reset();
+			TipMenu tips = new GameObject( "TipMenu" ).AddComponent<TipMenu>();
+			tips.tipsTextFile = new TextAsset( "Save often" );
+			tips.tipPanels = new RectTransform[0];
+			tips.tipLabel = new GameObject( "Tip" ).AddComponent<UnityEngine.UI.Text>();
+			tips.continueLabel = new GameObject( "TipContinue" ).AddComponent<UnityEngine.UI.Text>();
+			TipMenu.Init();
+			TipMenu.Show();
+			Assert.Equal( "Save often", tips.tipLabel.text );
 		}
 
 		/// <summary>Input that finishes story 2, then ends.</summary>

@@ -132,7 +132,7 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			Anim a = Make();
-			a.Move( new Vector3( 100, 100, 0 ) ).In( 0.4f ).EaseXWith( EaseType.QuadraticIn );
+			Assert.Equal( aBreeze.ofType.Move, a.Move( new Vector3( 100, 100, 0 ) ).In( 0.4f ).EaseXWith( EaseType.QuadraticIn ).Type );
 			Frames( 7 );
 			Assert.Equal( new Vector3( 6.25f, 25, 0 ), a.transform.position );
 		}
@@ -175,6 +175,7 @@ namespace Game.Tests
 			string[] words = { "a b", "c" };
 			Assert.Equal( words, Serialize.GetParts( Serialize.StringArray( words ) ) );
 			Assert.Equal( new[] { "" }, Serialize.GetParts( Serialize.StringArray( new string[0] ) ) );
+			Assert.Equal( new[] { 1, 2, 0 }, Parse2.IntArray( "{1,2,}" ) );
 		}
 
 		// Slip: Awake skipped the start sprite, since SetSprite ignores the index it already has.

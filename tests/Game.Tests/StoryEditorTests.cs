@@ -64,9 +64,10 @@ namespace Game.Tests
 		[Fact]
 		public void SavingACardKeepsItsFieldsAndDrawsItsLinksOneRowDeeper()
 		{
-			string[] screens = Screens( "click FirstCard\n" + Character2WithTwoCards + "click CloseNewCard\nclick Card\ntoggle Details on\nclick EditDetails\n"
-				+ "type DetailsText A long tip\nclick SaveDetails\ntype Message Shall we start?\nselect LeftCharacter 2\nselect RightCharacter 2\nselect RightCard 1\n"
-				+ "type RightWeeks 3\nclick SaveCard\nshow\nclick Card\nclick EditDetails\nshow\n" );
+			// Edits typed before the details are turned on and saved stay in the fields.
+			string[] screens = Screens( "click FirstCard\n" + Character2WithTwoCards + "click CloseNewCard\nclick Card\ntype Message Shall we start?\nselect LeftCharacter 2\n"
+				+ "select RightCharacter 2\nselect RightCard 1\ntype RightWeeks 3\ntoggle Details on\nclick EditDetails\ntype DetailsText A long tip\nclick SaveDetails\n"
+				+ "click SaveCard\nshow\nclick Card\nclick EditDetails\nshow\n" );
 			Assert.Contains( "LeftLine (-20, 125, 0) angles (0, 0, 152.38)\n          RightLine (20, 125, 0) angles (0, 0, 27.62)", screens[1] );
 			Assert.Contains( "CardNumber (-153.33, 200, 0) Text \"1\"", screens[1] );
 			Assert.Contains( "CardNumber (173.33, 200, 0) Text \"2\"", screens[1] );
@@ -103,16 +104,35 @@ namespace Game.Tests
 		[Fact]
 		public void SaveWritesTheFolderAndLoadReadsItBackInANewLaunch()
 		{
-			string dir = Folder(), prefs = Run.NewPrefs();
+			string dir = Folder( "my characters.txt", "notes" ), prefs = Run.NewPrefs();
 			string[] saved = Screens( "click FirstCard\nclick Card\ntype Message Shall we start?\nclick SaveCard\n" + SetPath( dir ) + "click Save\nshow\nclick OkSave\nshow\n", prefs );
 			Assert.Contains( "Text \"Are you sure you want to save to " + dir + "\"", saved[1] );
 			Assert.Contains( "Text \"Info saved to " + dir + "\"", saved[2] );
 			Assert.Equal( new[] { "Game Over", "Unknown character" }, File.ReadAllLines( Path.Combine( dir, "characters.txt" ) ) );
 			Assert.StartsWith( "Shall we start?***\n", File.ReadAllText( Path.Combine( dir, "card_001.txt" ) ) );
+			Assert.True( File.Exists( Path.Combine( dir, "my characters.txt" ) ) );
 			string[] loaded = Screens( "click Load\nshow\nclick OkLoad\nclick CloseWarning\nclick Card\nshow\n", prefs );
 			Assert.Contains( "Text \"Are you sure you want to load from " + dir + "\"", loaded[1] );
 			Assert.Contains( "CardNumber (10, 100, 0) Text \"1\"", loaded[2] );
 			Assert.Contains( "Message (0, 0, 0) InputField \"Shall we start?\"", loaded[2] );
+		}
+
+		[Fact]
+		public void SavingWithNoFolderSetMakesTheStoryFolderOnTheDesktop()
+		{
+			string home = Environment.GetEnvironmentVariable( "HOME" );
+			string desktop = Path.Combine( Folder(), "Desktop" );
+			Directory.CreateDirectory( desktop );
+			Environment.SetEnvironmentVariable( "HOME", Path.GetDirectoryName( desktop ) );
+			try
+			{
+				Screens( "click FirstCard\nclick Save\nclick OkSave\n" );
+				Assert.True( File.Exists( Path.Combine( desktop, "Story", "card_001.txt" ) ) );
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable( "HOME", home );
+			}
 		}
 
 		[Fact]
@@ -136,6 +156,19 @@ namespace Game.Tests
 		}
 
 		// Cards of a row without a position are spread evenly across the panel; a stored position stays.
+		// A link back to an earlier card ends the search there; a link to a missing card has no row or line.
+		[Theory]
+		[InlineData( 1001, 0 )]
+		[InlineData( 0, 1005 )]
+		public void ALoopOrAMissingCardLeavesTheTreeAsItIs( int left, int right )
+		{
+			string dir = Folder( "characters.txt", "Game Over\nMinister", "card_001.txt", Card( 1002, 0 ) + Card( left, right ) );
+			string screen = Screens( Load( dir ) + "show\n" )[1];
+			Assert.Contains( "CardNumber (10, 100, 0) Text \"1\"", screen );
+			Assert.Contains( "CardNumber (10, 200, 0) Text \"2\"", screen );
+			Assert.Equal( left == 0 ? 1 : 2, screen.Split( "LeftLine" ).Length - 1 );
+		}
+
 		[Theory]
 		[InlineData( 4000, "-163.33" )]
 		[InlineData( 120, "120" )]
@@ -148,12 +181,12 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData( null )]
-		[InlineData( "A tip of more than eight characters" )]
-		public void TheSaveFormatReadsBackEveryField( string details )
+		[InlineData( "", null )]
+		[InlineData( "Shall we?", "A tip of more than eight characters" )]
+		public void TheSaveFormatReadsBackEveryField( string message, string details )
 		{
 			StoryCard card = StoryCard.Create( 2, 3 );
-			card.message = "Shall we?";
+			card.message = message;
 			card.leftCard = 1001;
 			card.leftInfluence = new[] { 1, -2, 3, 4 };
 			card.leftDeathCard = 2;
