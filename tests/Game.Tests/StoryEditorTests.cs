@@ -155,7 +155,6 @@ namespace Game.Tests
 			Assert.DoesNotContain( "Text \"4\"", screen );
 		}
 
-		// Cards of a row without a position are spread evenly across the panel; a stored position stays.
 		// A link back to an earlier card ends the search there; a link to a missing card has no row or line.
 		[Theory]
 		[InlineData( 1001, 0 )]
@@ -169,6 +168,7 @@ namespace Game.Tests
 			Assert.Equal( left == 0 ? 1 : 2, screen.Split( "LeftLine" ).Length - 1 );
 		}
 
+		// Cards of a row without a position are spread evenly across the panel; a stored position stays.
 		[Theory]
 		[InlineData( 4000, "-163.33" )]
 		[InlineData( 120, "120" )]
